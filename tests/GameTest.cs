@@ -33,6 +33,14 @@ public abstract class GameTest
         Engine.Run(2 / 60f);
     }
 
+    // The main menu again, as a player who has reached this level would find it.
+    protected static void Unlock(int levels)
+    {
+        PlayerPrefs.SetInt("UnlockedLevels", levels);
+        SceneManager.LoadScene(0);
+        Engine.Run(2 / 60f);
+    }
+
     protected static void Do(params string[] commands)
     {
         foreach (var command in commands)
