@@ -14,7 +14,7 @@ public static class Scenes
     {
         ".c. .c. .1. .B. c.c .2. B.B .c. .3. BBB ... .c. .4. HHH ... .S. .F.",
         ".c. cB. c.c cS. S.c ... .F.",
-        ".c. c.c .B. ... .F."
+        "... c.c .B. .c. .F."
     };
 
     static GameObject dust, railChange;

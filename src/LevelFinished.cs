@@ -118,7 +118,7 @@ public class LevelFinished : MonoBehaviour
 
         if (audioManager)
         {
-            audioManager.PlaySfx(DeathSound, 1);
+            audioManager.PlaySfx(WinSound, 1);
         }
 
     }
