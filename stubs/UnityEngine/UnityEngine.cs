@@ -243,7 +243,7 @@ namespace UnityEngine
 
         public static void Destroy(Object o)
         {
-            Engine.destroyed.Add(o as GameObject ?? ((Component)o).gameObject);
+            Engine.destroyed.Add((GameObject)o);
         }
 
         public static void DontDestroyOnLoad(Object o)
@@ -328,7 +328,7 @@ namespace UnityEngine
 
         public bool activeSelf => active;
 
-        public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public Component AddComponent(Type type)
         {
@@ -400,7 +400,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
 
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
+        internal bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -446,7 +446,7 @@ namespace UnityEngine
     {
         internal Transform parent;
         internal List<Transform> children = new List<Transform>();
-        public Vector3 localPosition;
+        internal Vector3 localPosition;
         public Quaternion rotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
@@ -513,7 +513,7 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool useGravity = true;
-        public float mass = 1;
+        internal float mass = 1;
 
         public void AddForce(Vector3 force)
         {
@@ -623,9 +623,7 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
@@ -868,7 +866,6 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -930,8 +927,6 @@ namespace UnityEngine
         }
 
         static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-
-        public override string ToString() => eulerAngles.ToString();
     }
 
     public struct Color
