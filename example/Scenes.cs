@@ -255,11 +255,11 @@ public static class Scenes
                 {
                     thing.GetComponent<Collider>().isTrigger = true;
                     thing.tag = ch == 'F' ? "Win" : ch == 'B' || ch == 'H' ? "Block" : "Untagged";
-                    if (thing.GetComponent<LowerCoins>())
+                    if (ch == 'c')
                     {
                         thing.GetComponent<LowerCoins>().source = coin;
                     }
-                    if (thing.GetComponent<BigCoins>())
+                    if (ch == 'S')
                     {
                         thing.GetComponent<BigCoins>().source = coin;
                     }
