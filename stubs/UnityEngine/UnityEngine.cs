@@ -741,7 +741,7 @@ namespace UnityEngine
             foreach (var line in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
             {
                 var f = line.Split('\t');
-                d[f[0]] = f[1] == "int" ? int.Parse(f[2]) : float.Parse(f[2], CultureInfo.InvariantCulture);
+                d[f[0]] = f[1] == "int" ? (object)int.Parse(f[2]) : float.Parse(f[2], CultureInfo.InvariantCulture);
             }
             return d;
         }
