@@ -79,9 +79,9 @@ public class AudioManager : MonoBehaviour
         }
     }
 
-    public void SetMusicPan(short pan)
+    public void SetMusicPan(float pan)
     {
-        if (pan > -1 && pan < 1)
+        if (pan >= -1 && pan <= 1)
         {
             musicSource.panStereo = pan;
         }
@@ -129,9 +129,9 @@ public class AudioManager : MonoBehaviour
         }
     }
 
-    public void SetSfxPan(short pan)
+    public void SetSfxPan(float pan)
     {
-        if (pan > -1 && pan < 1)
+        if (pan >= -1 && pan <= 1)
         {
             SfxSource.panStereo = pan;
         }

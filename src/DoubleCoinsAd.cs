@@ -27,6 +27,11 @@ public class DoubleCoinsAd : MonoBehaviour, IUnityAdsListener
         Advertisement.Initialize(gameId, test_mode_);
     }
 
+    void OnDestroy()
+    {
+        Advertisement.RemoveListener(this);
+    }
+
     void ShowRewardedVideo()
     {
         // Show the ad:

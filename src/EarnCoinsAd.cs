@@ -29,6 +29,11 @@ public class EarnCoinsAd : MonoBehaviour, IUnityAdsListener
         Advertisement.Initialize(gameId, test_mode_);
     }
 
+    void OnDestroy()
+    {
+        Advertisement.RemoveListener(this);
+    }
+
     void ShowRewardedVideo()
     {
         // Show the ad:

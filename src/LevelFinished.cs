@@ -63,7 +63,7 @@ public class LevelFinished : MonoBehaviour
         // Get buildindexes for levels, load unlocked levels
         next_scene = SceneManager.GetActiveScene().buildIndex + 1;
         loadedLevel = SceneManager.GetActiveScene().buildIndex;
-        PlayerPrefs.SetInt("UnlockedLevels", loadedLevel);
+        PlayerPrefs.SetInt("UnlockedLevels", Mathf.Max(loadedLevel, PlayerPrefs.GetInt("UnlockedLevels", 1)));
 
         // Get mamnager
         Mmanager = GameObject.Find("MenuManager").GetComponent<MenuManager>();

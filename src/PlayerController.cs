@@ -239,7 +239,8 @@ public class PlayerController : MonoBehaviour
             yield return null;
         }
         is_ducking_ = false;
-        state_ = state_t.kStanding;
+        if(state_ != state_t.kTurning)
+            state_ = state_t.kStanding;
     }
 
     public int rail()

@@ -50,7 +50,7 @@ public class AudioTests : GameTest
         audio.SetMusicPriority(0);
         audio.SetSfxPriority(7);
         audio.musicSource.panStereo = 0.5f;
-        audio.SetMusicPan(1);
+        audio.SetMusicPan(2);
         Assert.Equal(128, audio.musicSource.priority);
         Assert.Equal(7, audio.SfxSource.priority);
         Assert.Equal(0.5f, audio.musicSource.panStereo);

@@ -46,6 +46,7 @@ public class MenuTests : GameTest
         Assert.Equal(3, Scene);
         Do("key left", "wait 4", "tap Previous");
         Assert.Equal(2, Scene);
+        Assert.Equal(3, PlayerPrefs.GetInt("UnlockedLevels"));
         Do("key left", "wait 4", "tap Replay");
         Assert.Equal(2, Scene);
         Do("tap Pause", "tap PauseMainMenu");

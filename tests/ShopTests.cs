@@ -86,6 +86,7 @@ public class ShopTests : GameTest
     [Fact]
     public void WatchingTheEarnCoinsVideoGives500Coins()
     {
+        Do("tap Shop", "tap EarnCoins");
         Coins(10);
         Do("tap Shop", "tap EarnCoins");
         Assert.True(Find<Button>("WatchEarnCoins").interactable);
@@ -100,6 +101,8 @@ public class ShopTests : GameTest
     [Fact]
     public void WatchingTheDoubleCoinsVideoDoublesTheNextCoinsAndGivesNoOtherReward()
     {
+        Do("tap Shop", "tap DoubleCoins");
+        Unlock(1);
         Do("tap Shop", "tap EarnCoins");
         var earn = Find<EarnCoinsAd>("WatchEarnCoins");
         Do("tap NoEarnCoins", "tap DoubleCoins", "tap WatchDoubleCoins");

@@ -36,9 +36,11 @@ namespace UnityEngine.Advertisements
             Banner.isShowing = Banner.isLoaded = false;
         }
 
-        static IEnumerable<IUnityAdsListener> Listeners => listeners.Where(l => !(l is Object o) || o).ToList();
+        static IEnumerable<IUnityAdsListener> Listeners => listeners.ToList();
 
         public static void AddListener(IUnityAdsListener listener) => listeners.Add(listener);
+
+        public static void RemoveListener(IUnityAdsListener listener) => listeners.Remove(listener);
 
         public static void Initialize(string gameId, bool testMode)
         {

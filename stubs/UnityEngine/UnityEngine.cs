@@ -350,6 +350,10 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (destroyed)
+            {
+                throw new InvalidOperationException("The object " + name + " has been destroyed but is still used.");
+            }
             active = value;
         }
 
@@ -367,6 +371,10 @@ namespace UnityEngine
         void Drop(bool destroy)
         {
             destroyed = destroy;
+            foreach (var b in components.OfType<MonoBehaviour>().Where(b => destroy && b.started))
+            {
+                Engine.Send(b, "OnDestroy");
+            }
             Engine.objects.Remove(this);
             foreach (var c in components)
             {
@@ -796,6 +804,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
+
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Random
