@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 13: music and sound.
+// Music and sound.
 public class AudioTests : GameTest
 {
     [Fact]

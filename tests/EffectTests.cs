@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 21-27: the effect scripts as the game's prefabs and scenes hold them.
+// The effect scripts as the game's prefabs and scenes hold them.
 public class EffectTests : GameTest
 {
     static GameObject Spawn(string prefab) => Object.Instantiate((GameObject)Resources.Load("Particles/" + prefab), Vector3.zero, Quaternion.identity);

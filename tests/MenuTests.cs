@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1, 10, 11, 12 and 14: levels, pause, moving between levels, options and the level select.
+// Levels, pause, moving between levels, options and the level select.
 public class MenuTests : GameTest
 {
     [Fact]

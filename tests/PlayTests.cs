@@ -3,7 +3,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 2-9: playing a level.
+// Playing a level.
 public class PlayTests : GameTest
 {
     static Transform Player => GameObject.Find("Player").transform;

@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 15-20: the shop, the ads and the remove-ads purchase.
+// The shop, the ads and the remove-ads purchase.
 public class ShopTests : GameTest
 {
     static void Coins(int coins)
