@@ -11,7 +11,7 @@ public class BigCoins : MonoBehaviour
     public MenuManager Mmanager;
 
     public static int bigCoins_;
-    public static int initCoins2_; // Coins at the start of the level.
+    public static int initBigCoins_; // Coins at the start of the level.
 
     // Start is called before the first frame update
     public void Start()
@@ -19,7 +19,7 @@ public class BigCoins : MonoBehaviour
         mytr_ = GetComponent<Transform>();
         rot_value_ = 180;
 
-        initCoins2_ = bigCoins_;
+        initBigCoins_ = bigCoins_;
 
         managers = GameObject.Find("AudioManager").GetComponent<AudioManager>();
 

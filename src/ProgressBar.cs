@@ -7,7 +7,7 @@ public class ProgressBar : MonoBehaviour
     GameObject StartingPoint;
     GameObject CurrentPoint;
     GameObject FinalPoint;
-    Slider LevelProggressBar;
+    Slider LevelProgressBar;
 
     float LevelDistance;
     float DistanceToEnd;
@@ -18,11 +18,11 @@ public class ProgressBar : MonoBehaviour
         StartingPoint = GameObject.Find("StartingPoint");
         CurrentPoint = GameObject.Find("CurrentPoint");
         FinalPoint = GameObject.Find("FinalPoint");
-        LevelProggressBar = GameObject.Find("LevelProggressBar").GetComponent<Slider>();
+        LevelProgressBar = GameObject.Find("LevelProggressBar").GetComponent<Slider>();
 
         LevelDistance = Vector3.Distance(StartingPoint.transform.position, FinalPoint.transform.position);
 
-        LevelProggressBar.maxValue = LevelDistance;
+        LevelProgressBar.maxValue = LevelDistance;
     }
 	
 	// Update is called once per frame
@@ -30,6 +30,6 @@ public class ProgressBar : MonoBehaviour
     {
         DistanceToEnd = Vector3.Distance(CurrentPoint.transform.position, FinalPoint.transform.position);
 
-        LevelProggressBar.value = LevelDistance - DistanceToEnd;
+        LevelProgressBar.value = LevelDistance - DistanceToEnd;
     }
 }
