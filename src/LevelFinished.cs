@@ -57,7 +57,7 @@ public class LevelFinished : MonoBehaviour
         }
 
         LowerCoins.normalCoins_ = PlayerPrefs.GetInt("NormalCoins", 0);
-        if (LowerCoins.normalCoins_ > 999999) LowerCoins.normalCoins_ = + 999999;
+        if (LowerCoins.normalCoins_ > 999999) LowerCoins.normalCoins_ = 999999;
         BigCoins.bigCoins_ = 0;
 
         // Get buildindexes for levels, load unlocked levels
@@ -65,7 +65,7 @@ public class LevelFinished : MonoBehaviour
         loadedLevel = SceneManager.GetActiveScene().buildIndex;
         PlayerPrefs.SetInt("UnlockedLevels", Mathf.Max(loadedLevel, PlayerPrefs.GetInt("UnlockedLevels", 1)));
 
-        // Get mamnager
+        // Get managers
         Mmanager = GameObject.Find("MenuManager").GetComponent<MenuManager>();
         audioManager = GameObject.Find("AudioManager").GetComponent<AudioManager>();
 
@@ -111,7 +111,6 @@ public class LevelFinished : MonoBehaviour
 
     void winParticlesSpawn()
     {
-        GameObject playerObject = GameObject.Find("Player");
         GameObject cameraObject = GameObject.Find("Main Camera");
 
         Instantiate(winParticles, cameraObject.transform.position + new Vector3(Random.Range(-1f, 1f), Random.Range(0f, 2f), 3.5f) , Quaternion.identity);
@@ -201,7 +200,7 @@ public class LevelFinished : MonoBehaviour
             PlayerPrefs.SetInt("BigCoins" + loadedLevel, coinNumber);
         }
 
-        // Casp money at 999999
+        // Cap money at 999999
         if (LowerCoins.normalCoins_ > 999999) LowerCoins.normalCoins_ = 999999;
 
         PlayerPrefs.SetInt("NormalCoins", LowerCoins.normalCoins_);
@@ -263,21 +262,21 @@ public class LevelFinished : MonoBehaviour
 
         if (playerObject)
         {
-            Vector3 particlesPosistion = new Vector3(0, 0, 0);
+            Vector3 particlesPosition = Vector3.zero;
 
             if (cameraObject)
             {
-                particlesPosistion = cameraObject.transform.position + new Vector3(0, -0.5f, 2f);
+                particlesPosition = cameraObject.transform.position + new Vector3(0, -0.5f, 2f);
             }
             else
             {
-                particlesPosistion = playerObject.transform.position + new Vector3(0, 0, -0.5f);
+                particlesPosition = playerObject.transform.position + new Vector3(0, 0, -0.5f);
             }
             
             playerObject.GetComponent<Renderer>().enabled = false;
             playerObject.GetComponent<PlayerController>().enabled = false;
 
-            Instantiate(deathParticles, particlesPosistion, Quaternion.identity);
+            Instantiate(deathParticles, particlesPosition, Quaternion.identity);
         }
 
         if (audioManager)
@@ -319,7 +318,7 @@ public class LevelFinished : MonoBehaviour
                     RectTransform textPos = info_txt.GetComponent<RectTransform>();
                     Vector3 position = textPos.anchoredPosition;
                     textPos.anchoredPosition = new Vector3(position.x, 165, position.z);
-                    info_txt.GetComponent<Text>().text = "But you collected:\n" + ((coins).ToString()) + " coins! :)\n";
+                    info_txt.GetComponent<Text>().text = "But you collected:\n" + coins.ToString() + " coins! :)\n";
                 }
             }
 

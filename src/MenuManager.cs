@@ -128,7 +128,7 @@ public class MenuManager : MonoBehaviour
             {
                 player.GetComponent<PlayerController>().enabled = false;
                 player.GetComponent<Rigidbody>().useGravity = false;
-                player.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 0f);
+                player.GetComponent<Rigidbody>().velocity = Vector3.zero;
             }
             MenuManager.GamePaused = true;
         }

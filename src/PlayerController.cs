@@ -197,7 +197,7 @@ public class PlayerController : MonoBehaviour
         }
 
         if(!ducking)
-            tr_.rotation = Quaternion.Euler(0, 0, 0);
+            tr_.rotation = Quaternion.identity;
 
         if(!is_grounded_)
             state_ = state_t.kJumping;
